@@ -1,0 +1,39 @@
+using System.IO;
+using UnityEngine;
+
+public class LoadCustomizations : MonoBehaviour
+{
+    private const string DATA_DELIMITER = "#!#";    //IMPORTANT NOTE: NEVER CHANGE THIS IF YOU HAVE SAVE FILES BECAUSE THEY WON'T LOAD
+    public Color[] colorList;   //Index of all color options
+    public Sprite[] hatList;    //index of accesssory options
+    public Sprite[] shapeList;  //index of shape options
+    public int baseColor;   //Which color from the index to use as the main color
+    public int accentColor; //Which color from the index to use as the accent color
+    public int hat; //the number of the hat to use
+    public int shape;   //the number of the shape to use
+    public SpriteRenderer myBase;   //The base sprite of the droplet
+    public SpriteRenderer myAccent; // The accent sprite of the droplet
+    public SpriteRenderer myHat;    //the hat sprite of the droplet
+    public SpriteRenderer myShape;  //the shape sprite of the droplet
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        LoadCustomDesign();
+    }
+
+    void LoadCustomDesign()
+    {
+        string[] loadedData = File.ReadAllText(Application.dataPath + "/save.text").Split(new[] { DATA_DELIMITER }, System.StringSplitOptions.None);
+        baseColor = int.Parse(loadedData[0]);
+        accentColor = int.Parse(loadedData[1]);
+        hat = int.Parse(loadedData[2]);
+        shape = int.Parse(loadedData[3]);
+        Debug.Log("Loaded.  The saved settings are base color " + baseColor + ", accent color " + accentColor + ", hat " + hat + ", and shape " + shape + ".");   //DEBUG
+        myBase.color = colorList[baseColor];
+        myAccent.color = colorList[accentColor];
+        myHat.sprite = hatList[hat];
+        myShape.sprite = shapeList[shape];
+    }
+}
