@@ -44,8 +44,8 @@ namespace UnityEngine
             triggers.Clear();
         }
 
-        // moves each body by its velocity (mass 1), puts it back where it would overlap a solid collider,
-        // then tells the objects of each contact that starts or ends and of each trigger entered
+        // moves each body by its velocity (mass 1), puts it back where it would come to overlap a solid collider
+        // (one already inside may move out), then tells the objects of each contact that starts or ends and of each trigger entered
         internal static void Step()
         {
             float dt = Time.fixedDeltaTime;
