@@ -214,6 +214,8 @@ public class GameTests : IDisposable
         Vector2 velocity = Get<Rigidbody2D>("Player").velocity;
         Assert.InRange(velocity.x, 5.9f, 6.1f);
         Assert.InRange(velocity.y, -0.5f, 0.5f);
+        Play(0.1f, KeyCode.UpArrow, KeyCode.LeftShift, KeyCode.LeftArrow);
+        Assert.InRange(Get<Rigidbody2D>("Player").velocity.y, 1, 3);
     }
 
     [Fact]
@@ -235,6 +237,7 @@ public class GameTests : IDisposable
         float distance = Vector2.Distance(roomba.position, emp.transform.position);
         Play(0.5f);
         Assert.Equal(distance - 0.5f, Vector2.Distance(roomba.position, emp.transform.position), 2);
+        Assert.InRange(Vector2.Distance(roomba.up, ((Vector2)(emp.transform.position - roomba.position)).normalized), 0, 0.05f);
     }
 
     [Fact]
@@ -247,7 +250,7 @@ public class GameTests : IDisposable
         Assert.Equal(2, roomba.transform.position.x);
         roomba.SendMessage("OnCollisionEnter2D", new Collision2D(GameObject.Find("Wall Right")));
         Engine.Frame();
-        Assert.Equal(2.6f, roomba.transform.position.x, 3);
+        Assert.Equal(1.4f, roomba.transform.position.x, 3);
     }
 
     [Fact]
@@ -255,7 +258,7 @@ public class GameTests : IDisposable
     {
         Load("SampleScene 1");
         CollectableSpawner spawner = Spawner;
-        (spawner.EMPFrequency, spawner.SpeedBoostFrequency, spawner.SplatterFrequency) = (10, 0, 10);
+        (spawner.EMPFrequency, spawner.SpeedBoostFrequency, spawner.SplatterFrequency) = (10, 10, -1);
         Play(5.9f);
         Assert.False(spawner.EMP.activeSelf || spawner.SpeedBoost.activeSelf);
         spawner.minWaitTime = spawner.maxWaitTime = 100;
@@ -380,6 +383,9 @@ public class GameTests : IDisposable
         Play(0.5f, KeyCode.D);
         Assert.Equal(0, GameObject.Find("Player 1").transform.rotation.z);
         Assert.NotEqual(0, GameObject.Find("Player 2").transform.rotation.z);
+        Play(0.1f, KeyCode.DownArrow, KeyCode.RightShift);
+        Play(0.1f, KeyCode.DownArrow, KeyCode.RightShift, KeyCode.LeftArrow);
+        Assert.NotEqual(0, GameObject.Find("Player 1").transform.rotation.z);
 
         player2 one = Get<player2>("Player 1"), two = Get<player2>("Player 2");
         Drop(Spawner.EMP, "Player 1");

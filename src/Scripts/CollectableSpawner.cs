@@ -107,7 +107,7 @@ public class CollectableSpawner : MonoBehaviour
         }
 
         //Spawning Speed Boost
-        if(eRandom >= SpeedBoostFrequency)
+        if(eRandom <= SpeedBoostFrequency)
         {
             SpeedBoost.SetActive(true);
             SpeedBoost.transform.position = SetSpawnPoint();
@@ -115,7 +115,7 @@ public class CollectableSpawner : MonoBehaviour
         }
 
         //Spawning Splatter
-        if(eRandom >= SplatterFrequency)
+        if(eRandom <= SplatterFrequency)
         {
             Splatter.SetActive(true);
             Splatter.transform.position = SetSpawnPoint();

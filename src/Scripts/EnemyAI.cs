@@ -120,7 +120,7 @@ public class EnemyAI : MonoBehaviour
             float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
             transform.rotation = Quaternion.Euler(0, 0, angle - 90);
-            moveDirection = transform.rotation.z;
+            moveDirection = angle - 90;
         }
         else
         {
@@ -196,7 +196,7 @@ public class EnemyAI : MonoBehaviour
             int KnowBackPower = 1500;
             Vector3 direction = transform.position - collision.transform.position;
             direction.Normalize();
-            rb.AddForce(-(direction * KnowBackPower));
+            rb.AddForce(direction * KnowBackPower);
         }
     }
 

@@ -99,9 +99,9 @@ public class MovementScript : MonoBehaviour
             if (!timerRunning)
             {
                 timeRemaining = 4;
-                Sprint();
                 timerRunning = true;
             }
+            Sprint();
         }
         else
         {

@@ -129,9 +129,9 @@ public class player2 : MonoBehaviour
             if (!timerRunning)
             {
                 timeRemaining = 4;
-                sprint();
                 timerRunning = true;
             }
+            sprint();
         }
         else
         {
