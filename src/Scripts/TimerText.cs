@@ -11,7 +11,7 @@ public class TimerText : MonoBehaviour
     float timer;
 
     //tells if timer is done
-    bool timerino = true;
+    bool timerRunning = true;
 
     public AudioSource audioSource1;
     public AudioSource audioSource2;
@@ -67,7 +67,7 @@ public class TimerText : MonoBehaviour
             //Decrement timer every second until 0
             timer -= Time.deltaTime;
 
-            if (timerino)
+            if (timerRunning)
             {
                 timerText.text = "Time: " + timer.ToString("0");
             }
@@ -111,7 +111,7 @@ public class TimerText : MonoBehaviour
             if (timer < 0.5 && !final[5])
             {
 
-                timerino = false;
+                timerRunning = false;
                 audioSource4.Stop();
                 audioSource5.Play();
                 final[5] = true;
