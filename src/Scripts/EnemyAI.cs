@@ -193,10 +193,10 @@ public class EnemyAI : MonoBehaviour
         Debug.Log("HIT");
         if (collision.gameObject.name != "Player")
         {
-            int KnowBackPower = 1500;
+            int knockBackPower = 1500;
             Vector3 direction = transform.position - collision.transform.position;
             direction.Normalize();
-            rb.AddForce(direction * KnowBackPower);
+            rb.AddForce(direction * knockBackPower);
         }
     }
 
