@@ -127,8 +127,6 @@ public class CollectableSpawner : MonoBehaviour
     {
         float xPos = Random.Range(minXRange, maxXRange);
         float yPos = Random.Range(minYRange, maxYRange);
-        var pos = new Vector3(xPos, yPos, -1);
-
-        return pos;
+        return new Vector3(xPos, yPos, -1);
     }
 }
